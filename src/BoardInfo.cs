@@ -1,0 +1,7 @@
+/// <summary>
+/// Slot grid, indexed [col, row].
+/// </summary>
+public class BoardInfo
+{
+	public BoardSlot[,] boardSlots;
+}
