@@ -306,7 +306,7 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Full columns and rows are marked first and cleared together, so a crossing slot is listed
-	/// twice but scored once, since its tile is checked before scoring.
+	/// twice but scored once, since a tile already rotating is not scored again.
 	/// </summary>
 	public IEnumerator TryToFindMatch()
 	{
@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour
 
 		foreach (BoardSlot slot in killList)
 		{
-			if (slot.tile != null)
+			if (slot.tile != null && !slot.tile.rotating)
 			{
 				HudManager.Instance.IncreaseScore();
 				slot.tile.rotating = true;
