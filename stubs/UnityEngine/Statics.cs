@@ -47,7 +47,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate;
-		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "block-puzzle");
+		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "block-puzzle");
 		/// <summary>Host member: whether Quit was called since the last Frame.Reset.</summary>
 		public static bool QuitCalled { get; internal set; }
 		public static void Quit() => QuitCalled = true;
