@@ -29,9 +29,9 @@ public class GoogleGPGS
 	bool loggedIn;
 	int rooms;
 	GoogleRoom room;
-	public readonly Dictionary<string, long> Leaderboards = new Dictionary<string, long>();
-	public readonly HashSet<string> Unlocked = new HashSet<string>();
-	public readonly Dictionary<string, int> Steps = new Dictionary<string, int>();
+	readonly Dictionary<string, long> leaderboards = new Dictionary<string, long>();
+	readonly HashSet<string> unlocked = new HashSet<string>();
+	readonly Dictionary<string, int> steps = new Dictionary<string, int>();
 	readonly Dictionary<int, byte[]> cloud = new Dictionary<int, byte[]>();
 	readonly List<string> savedGames = new List<string>();
 
@@ -44,31 +44,31 @@ public class GoogleGPGS
 
 	public void SubmitScore(string leaderboardId, long score)
 	{
-		Leaderboards[leaderboardId] = Leaderboards.TryGetValue(leaderboardId, out long best) && best > score ? best : score;
-		Log("score " + score + " submitted to " + leaderboardId + ", best " + Leaderboards[leaderboardId]);
+		leaderboards[leaderboardId] = leaderboards.TryGetValue(leaderboardId, out long best) && best > score ? best : score;
+		Log("score " + score + " submitted to " + leaderboardId + ", best " + leaderboards[leaderboardId]);
 	}
 
-	public void UnlockAchievement(string achievementId) { Unlocked.Add(achievementId); Log("achievement " + achievementId + " unlocked"); }
+	public void UnlockAchievement(string achievementId) { unlocked.Add(achievementId); Log("achievement " + achievementId + " unlocked"); }
 
 	public void IncrementAchievement(string achievementId, int steps)
 	{
-		Steps[achievementId] = Steps.GetValueOrDefault(achievementId) + steps;
-		Log("achievement " + achievementId + " at " + Steps[achievementId] + " steps");
+		this.steps[achievementId] = this.steps.GetValueOrDefault(achievementId) + steps;
+		Log("achievement " + achievementId + " at " + this.steps[achievementId] + " steps");
 	}
 
-	string Achievements() => "unlocked [" + string.Join(", ", Unlocked) + "], steps [" + string.Join(", ", Steps.Select(s => s.Key + "=" + s.Value)) + "]";
-	string Boards() => "[" + string.Join(", ", Leaderboards.Select(l => l.Key + "=" + l.Value)) + "]";
+	string Achievements() => "unlocked [" + string.Join(", ", unlocked) + "], steps [" + string.Join(", ", steps.Select(s => s.Key + "=" + s.Value)) + "]";
+	string Boards() => "[" + string.Join(", ", leaderboards.Select(l => l.Key + "=" + l.Value)) + "]";
 
 	public void ShowAchievements() => Log("achievements: " + Achievements());
 	public void ShowAllLeaderboards() => Log("leaderboards: " + Boards());
 	public void LoadAchievements() => Log("loaded achievements: " + Achievements());
-	public void LoadLeaderboardMetadata(string leaderboardId) => Log("leaderboard " + leaderboardId + (Leaderboards.ContainsKey(leaderboardId) ? " has scores" : " has no scores"));
+	public void LoadLeaderboardMetadata(string leaderboardId) => Log("leaderboard " + leaderboardId + (leaderboards.ContainsKey(leaderboardId) ? " has scores" : " has no scores"));
 
 	public void LoadLeaderboardScores(string leaderboardId, GoogleLeaderboardTimeSpan span, int count, GoogleLeaderboardCollection collection, bool playerCentered) =>
-		Log("top " + count + " of " + leaderboardId + " (" + span + ", " + collection + "): " + (Leaderboards.TryGetValue(leaderboardId, out long s) ? Self + "=" + s : "none"));
+		Log("top " + count + " of " + leaderboardId + " (" + span + ", " + collection + "): " + (leaderboards.TryGetValue(leaderboardId, out long s) ? Self + "=" + s : "none"));
 
 	public void LoadCurrentPlayerLeaderboardScore(string leaderboardId, GoogleLeaderboardTimeSpan span, GoogleLeaderboardCollection collection) =>
-		Log(Self + " on " + leaderboardId + " (" + span + ", " + collection + "): " + (Leaderboards.TryGetValue(leaderboardId, out long s) ? s.ToString() : "no score"));
+		Log(Self + " on " + leaderboardId + " (" + span + ", " + collection + "): " + (leaderboards.TryGetValue(leaderboardId, out long s) ? s.ToString() : "no score"));
 
 	public void ShowInvitationInbox() => Log("invitation inbox: no invitations");
 
