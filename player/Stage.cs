@@ -250,7 +250,7 @@ public class Stage
 		StringBuilder s = new StringBuilder();
 		if (Scene != "game")
 		{
-			foreach (var d in GUI.Drawn) s.AppendLine((d.button ? "[" + d.text.Replace('\n', ' ') + "]" : d.text) + "");
+			foreach (var d in GUI.Drawn) s.AppendLine((d.button ? "[" + d.text.Replace('\n', ' ') + "]" : d.text));
 			if (BlurPlane != null) s.AppendLine("_blurSizeXY: " + BlurPlane.material.GetFloat("_blurSizeXY"));
 			return s.ToString().TrimEnd();
 		}

@@ -37,7 +37,7 @@ namespace UnityEngine
 
 	public struct Quaternion
 	{
-		internal N.Quaternion q;
+		readonly N.Quaternion q;
 		Quaternion(N.Quaternion q) { this.q = q; }
 		public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
 		// Unity's order: about z, then x, then y (degrees).
