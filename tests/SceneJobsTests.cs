@@ -17,9 +17,11 @@ public class SceneJobsTests
 		foreach (string call in new[] { "signed in", "signed out", "leaderboard your_leaderboard_id has", "top 20 of your_leaderboard_id (ALL_TIME, PUBLIC)",
 			"local-player on your_leaderboard_id", "loaded achievements", "leaderboards: [", "achievements: unlocked", "IsUserLoggedIn: False",
 			"score 100 submitted to your_leaderboard_id", "achievement_id_to_be_unlocked unlocked", "achievement_id_to_be_incremented at",
-			"invitation inbox", "quick game for 1-1 opponents: opened", "invite 1-1 players: opened", "left room-", "cloud slot 0 saved [1,2,3,4,5,6,7,8]",
+			"invitation inbox", "left room-", "cloud slot 0 saved [1,2,3,4,5,6,7,8]",
 			"cloud slot 0 holds [1,2,3,4,5,6,7,8]", "saved games: none", "game saved: Saved game [1,2,3,4,5,6,7,8]" })
 			Assert.Contains(call, log);
+		Assert.Matches("quick game for 1-1 opponents: opened room-\\d+ holding local-player, opponent-1\\r?\\n", log);
+		Assert.Matches("invite 1-1 players: opened room-\\d+ holding local-player, opponent-1\\r?\\n", log);
 		// The room was left before the message buttons, so none of them sent anything.
 		Assert.DoesNotContain("message in", log);
 		stage.Run("key Escape");
@@ -27,18 +29,27 @@ public class SceneJobsTests
 	}
 
 	[Fact]
-	public void MessagesGoToTheRoomAndASendOnlyToTheFirstOtherParticipant()
+	public void MessagesGoToTheRoomsOpponentsASendOnlyToTheFirstOtherAndNothingWithoutARoom()
 	{
 		Stage stage = Play.Load("gpgs");
-		Assert.Equal("", stage.Run("press Send Reliable Message", "press Broadcast Unreliable Message"));
+		string[] messages = { "press Send Reliable Message", "press Send Unreliable Message", "press Broadcast Reliable Message", "press Broadcast Unreliable Message" };
+		Assert.Equal("", stage.Run(messages));
 		stage.Run("press Start QuickGame");
-		Assert.Equal("", stage.Run("press Send Reliable Message"));
+		string id = GoogleGPGS.Instance().GetCurrentRoom().roomId;
+		Assert.Equal(new[] { "reliable", "unreliable", "reliable", "unreliable" }.Select(k => "GPGS: " + k + " message in " + id + " [1,2,3,4,5,6,7,8] to opponent-1"),
+			stage.Run(messages).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries));
+		stage.Run("press Leave Room");
+		Assert.Equal("", stage.Run(messages));
+
+		// A room of two opponents, with an empty seat before them: a send skips it and the local player.
+		GoogleGPGS.Instance().StartQuickGame(2, 2, 0);
 		GoogleRoom room = GoogleGPGS.Instance().GetCurrentRoom();
-		room.participants.AddRange(new[] { null, new GoogleParticipant("p2"), new GoogleParticipant("p3") });
-		string log = stage.Run("press Send Reliable Message", "press Send Unreliable Message", "press Broadcast Reliable Message");
-		Assert.Contains("GPGS: reliable message in " + room.roomId + " [1,2,3,4,5,6,7,8] to p2" + Environment.NewLine, log);
-		Assert.Contains("GPGS: unreliable message in " + room.roomId + " [1,2,3,4,5,6,7,8] to p2" + Environment.NewLine, log);
-		Assert.Contains("GPGS: reliable message in " + room.roomId + " [1,2,3,4,5,6,7,8] to p2, p3", log);
+		room.participants.Insert(1, null);
+		string log = stage.Run(messages);
+		Assert.Contains("GPGS: reliable message in " + room.roomId + " [1,2,3,4,5,6,7,8] to opponent-1" + Environment.NewLine, log);
+		Assert.Contains("GPGS: unreliable message in " + room.roomId + " [1,2,3,4,5,6,7,8] to opponent-1" + Environment.NewLine, log);
+		Assert.Contains("GPGS: reliable message in " + room.roomId + " [1,2,3,4,5,6,7,8] to opponent-1, opponent-2", log);
+		Assert.Contains("GPGS: unreliable message in " + room.roomId + " [1,2,3,4,5,6,7,8] to opponent-1, opponent-2", log);
 		stage.Run("press Leave Room");
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for the games-services plugin: a local player, leaderboards, achievements, rooms,
-// messages, cloud data and saved games kept in memory. There is no server, so a room holds only
-// the local participant. Each call logs what it did or holds.
+// messages, cloud data and saved games kept in memory. There is no matching server: in its place a
+// new room seats the local participant and the requested minimum number of stand-in opponents
+// (opponent-1, opponent-2, ...). Each call logs what it did or holds.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -72,15 +73,16 @@ public class GoogleGPGS
 
 	public void ShowInvitationInbox() => Log("invitation inbox: no invitations");
 
-	void OpenRoom(string how)
+	void OpenRoom(string how, int opponents)
 	{
 		room = new GoogleRoom { roomId = "room-" + ++rooms };
 		room.participants.Add(new GoogleParticipant(Self));
-		Log(how + ": opened " + room.roomId + " holding only " + Self + " (no one else to match)");
+		for (int i = 1; i <= opponents; i++) room.participants.Add(new GoogleParticipant("opponent-" + i));
+		Log(how + ": opened " + room.roomId + " holding " + string.Join(", ", room.participants.Select(p => p.participantId)));
 	}
 
-	public void StartQuickGame(int minOpponents, int maxOpponents, int variant) => OpenRoom("quick game for " + minOpponents + "-" + maxOpponents + " opponents");
-	public void InvitePlayersToRoom(int minOpponents, int maxOpponents) => OpenRoom("invite " + minOpponents + "-" + maxOpponents + " players");
+	public void StartQuickGame(int minOpponents, int maxOpponents, int variant) => OpenRoom("quick game for " + minOpponents + "-" + maxOpponents + " opponents", minOpponents);
+	public void InvitePlayersToRoom(int minOpponents, int maxOpponents) => OpenRoom("invite " + minOpponents + "-" + maxOpponents + " players", minOpponents);
 	public GoogleRoom GetCurrentRoom() => room;
 	public string GetSelfParticipantId() => room == null ? null : Self;
 
