@@ -49,8 +49,8 @@ public class AWrap
 		}
 		else
 		{
-			// played is never set here, so this branch keeps running and dead stays false.
-			if (source.clip.loadState == AudioDataLoadState.Loaded) { source.Play(); }
+			// Until the clip has loaded, dead stays false; once it plays, the branch above takes over.
+			if (source.clip.loadState == AudioDataLoadState.Loaded) { source.Play(); played = true; }
 			dead = false;
 		}
 	}

@@ -198,7 +198,7 @@ public class GameManager : MonoBehaviour
 			// Remove piece from list
 			for (int i = 0; i < pieces.Length; i ++)
 			{
-				if (pieces[i] == SelectedPiece) { Destroy(pieces[i]); pieces[i] = null; }
+				if (pieces[i] == SelectedPiece) { Destroy(pieces[i].gameObject); pieces[i] = null; }
 			}
 			
 			TryToGenerateMore();
@@ -364,7 +364,7 @@ public class GameManager : MonoBehaviour
 		{
 			for (int i = 0; i < killList.Count; i ++)
 			{
-				if (killList[i].tile != null) { yield return 0; }
+				while (killList[i].tile != null) { yield return 0; }
 			}
 			break;
 		}

@@ -25,6 +25,9 @@ public class Grow : MonoBehaviour
         // Three per second, so the growth takes about a third of a second.
         alpha += Time.deltaTime * 3f;
         if (alpha >= 1)
+        {
+            transform.localScale = targetScale;
             Destroy(this);
+        }
 	}
 }

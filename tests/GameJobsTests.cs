@@ -22,6 +22,8 @@ public class GameJobsTests
 		Assert.True(GameUI.IsVisible() && !HomeUI.Visible && !MenuUI.Visible && !GameOverUI.Visible);
 		Assert.All(Tiles(), t => Assert.Equal(-1, t));
 		Assert.All(GameManager.Instance.pieces, p => Assert.True(p != null));
+		// Each tray tile has finished growing to its full size.
+		Assert.All(GameManager.Instance.pieces.SelectMany(p => p.tiles), t => Assert.Equal(Board.Instance.GetTileSize() * 0.9f, t.transform.localScale.x, 5));
 		Assert.Equal("0", stage.Texts["Game/Score"].text);
 		Assert.Equal("42", stage.Texts["Game/Best"].text);
 		Assert.Contains("Ads: banner shown", log);
@@ -73,6 +75,11 @@ public class GameJobsTests
 		Assert.All(Tiles(), t => Assert.Equal(-1, t));
 		Assert.All(Board.boardInfo.boardSlots.Cast<BoardSlot>(), s => Assert.False(s.isMarked));
 		Assert.Equal("18", stage.Texts["Game/Score"].text);
+		// The clear ends only once every cleared tile has faded away.
+		for (int i = 0; i < 8; i++) Play.Fill(i, 0);
+		Coroutine clear = GameManager.Instance.StartCoroutine(GameManager.Instance.TryToFindMatch());
+		while (!clear.done) Frame.Run();
+		Assert.All(Tiles(), t => Assert.Equal(-1, t));
 	}
 
 	[Fact]
