@@ -72,10 +72,10 @@ public class GameStateManager
 				}
 			}
 		}
-		int num = GameManager.Instance.pieces.Length;
-		currentState.pieceIndex = new int[num];
-		currentState.pieceTileIndex = new int[num];
-		for (int k = 0; k < num; k++)
+		int count = GameManager.Instance.pieces.Length;
+		currentState.pieceIndex = new int[count];
+		currentState.pieceTileIndex = new int[count];
+		for (int k = 0; k < count; k++)
 		{
 			Piece piece = GameManager.Instance.pieces[k];
 			if (piece != null)
@@ -89,8 +89,9 @@ public class GameStateManager
 		}
 		currentState.score = HudManager.Instance.Score;
 		// Drops the oldest snapshots until at most MaxUndo remain.
-		for (; previousStates.Count > MaxUndo; previousStates.RemoveAt(0))
+		while (previousStates.Count > MaxUndo)
 		{
+			previousStates.RemoveAt(0);
 		}
 	}
 
@@ -128,38 +129,37 @@ public class GameStateManager
 					}
 					if (gameState.tileIndex[i, j] != -1)
 					{
-						BoardSlot boardSlot2 = boardSlots[i, j];
-						int num = gameState.tileIndex[i, j];
-						Color color = GameManager.Instance.ColorManager.GetColor(num);
-						boardSlot2.tile = ResourceManager.CreateTile(boardSlot2.transform, i, j);
-						boardSlot2.tile.tileType = num;
-						boardSlot2.tile.color = color;
-						boardSlot2.tile.gameObject.GetComponent<Renderer>().material.color = color;
+						BoardSlot boardSlot = boardSlots[i, j];
+						int tileType = gameState.tileIndex[i, j];
+						Color color = GameManager.Instance.ColorManager.GetColor(tileType);
+						boardSlot.tile = ResourceManager.CreateTile(boardSlot.transform, i, j);
+						boardSlot.tile.tileType = tileType;
+						boardSlot.tile.color = color;
+						boardSlot.tile.gameObject.GetComponent<Renderer>().material.color = color;
 					}
 				}
 			}
 			Piece[] pieces = GameManager.Instance.pieces;
-			GameObject[] array = GameManager.Instance.piecesPosition;
-			int num2 = pieces.Length;
+			GameObject[] piecesPosition = GameManager.Instance.piecesPosition;
 			// Runs backwards so pieces handed back through AddFuturePiece are queued in reverse
 			// order of position.
-			for (int num3 = num2 - 1; num3 >= 0; num3--)
+			for (int i = pieces.Length - 1; i >= 0; i--)
 			{
-				if (gameState.pieceIndex[num3] != currentState.pieceIndex[num3])
+				if (gameState.pieceIndex[i] != currentState.pieceIndex[i])
 				{
-					if (currentState.pieceIndex[num3] != -1)
+					if (currentState.pieceIndex[i] != -1)
 					{
-						pieces[num3].enabled = false;
-						pieces[num3].gameObject.AddComponent<Shrink>();
-						pieces[num3] = null;
-						Piece.AddFuturePiece(currentState.pieceIndex[num3], currentState.pieceTileIndex[num3]);
+						pieces[i].enabled = false;
+						pieces[i].gameObject.AddComponent<Shrink>();
+						pieces[i] = null;
+						Piece.AddFuturePiece(currentState.pieceIndex[i], currentState.pieceTileIndex[i]);
 					}
-					if (gameState.pieceIndex[num3] != -1)
+					if (gameState.pieceIndex[i] != -1)
 					{
-						pieces[num3] = ResourceManager.CreatePiece();
-						pieces[num3].Init(gameState.pieceIndex[num3], gameState.pieceTileIndex[num3]);
-						pieces[num3].transform.position = array[num3].transform.position;
-						pieces[num3].transform.localScale = 0.6f * Vector3.one;
+						pieces[i] = ResourceManager.CreatePiece();
+						pieces[i].Init(gameState.pieceIndex[i], gameState.pieceTileIndex[i]);
+						pieces[i].transform.position = piecesPosition[i].transform.position;
+						pieces[i].transform.localScale = 0.6f * Vector3.one;
 					}
 				}
 			}
