@@ -28,8 +28,7 @@ public class GameManager : MonoBehaviour
 	{
 		Piece.FuturePieceIndex.Clear();
 		Piece.FutureTileIndex.Clear();
-		Piece[] array = Instance.pieces;
-		foreach (Piece piece in array)
+		foreach (Piece piece in Instance.pieces)
 		{
 			if (piece != null)
 			{
@@ -408,13 +407,12 @@ public class GameManager : MonoBehaviour
 	public Vector3 GetMousePosition()
 	{
 		// Projects the pointer onto the z = 0 plane; returns the origin when the ray misses it.
-		var m_Ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		Plane plane = new Plane(Vector3.back, new Vector3(0, 0, 0));
 		float rayLength;
-		if (plane.Raycast(m_Ray, out rayLength))
+		if (plane.Raycast(ray, out rayLength))
 		{
-			var hitPoint = m_Ray.GetPoint(rayLength);
-			return hitPoint;
+			return ray.GetPoint(rayLength);
 		}
 		return Vector3.zero;
 	}
@@ -431,7 +429,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 	
-	public bool HasTile(int index)
+	public bool HasPiece(int index)
 	{
 		return pieces[index] != null;
 	}

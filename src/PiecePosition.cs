@@ -3,7 +3,7 @@ using UnityEngine;
 public class PiecePosition : MonoBehaviour
 {
     public int Index;
-    BoxCollider colllider;
+    BoxCollider boxCollider;
 	public void OnMouseDown()
     {
         GameManager.SelectIndex(Index);
@@ -13,12 +13,12 @@ public class PiecePosition : MonoBehaviour
         GameManager.Instance.TryPlace();
     }
 	void Awake () {
-        colllider = GetComponent<BoxCollider>();
+        boxCollider = GetComponent<BoxCollider>();
 	}
     void Update()
     {
-        // The collider only exists while this slot holds a tile, so empty slots never receive the
-        // press and release callbacks.
-        colllider.enabled = GameManager.Instance.HasTile(Index);
+        // The collider is enabled only while this tray position holds a piece, so empty positions
+        // never receive the press and release callbacks.
+        boxCollider.enabled = GameManager.Instance.HasPiece(Index);
     }
 }
