@@ -28,12 +28,12 @@ public class GPGS : MonoBehaviour {
 
 		if (moves > 4)
 		{
-			GoogleGPGS.Instance().SubmitScore("LEADERBOARD_MOVE_COUNT_ID", (long)moves);
-			GoogleGPGS.Instance().SubmitScore("LEADERBOARD_MOVE_COUNT_SHAPES_ID", (long)moves);
+			GoogleGPGS.Instance().SubmitScore("LEADERBOARD_MOVE_COUNT_ID", moves);
+			GoogleGPGS.Instance().SubmitScore("LEADERBOARD_MOVE_COUNT_SHAPES_ID", moves);
 		}
 		
-		GoogleGPGS.Instance().SubmitScore("LEADERBOARD_TOP_SCORER_ID", (long)score);
-		GoogleGPGS.Instance().SubmitScore("LEADERBOARD_TOP_SCORER_SHAPES_ID", (long)score);
+		GoogleGPGS.Instance().SubmitScore("LEADERBOARD_TOP_SCORER_ID", score);
+		GoogleGPGS.Instance().SubmitScore("LEADERBOARD_TOP_SCORER_SHAPES_ID", score);
 
 		// Thresholds are independent, so one high score unlocks every lower achievement too.
 		if (score >= 500) { GoogleGPGS.Instance().UnlockAchievement ("ACHIEVEMENT_500_POINTS_ID"); }
@@ -58,7 +58,7 @@ public class GPGS : MonoBehaviour {
 			return;
 		
 		
-		GoogleGPGS.Instance().SubmitScore("LEADERBOARD_NUMBER_OF_GAMES_ID", (long)gameCount);
+		GoogleGPGS.Instance().SubmitScore("LEADERBOARD_NUMBER_OF_GAMES_ID", gameCount);
 
 		// Each games-played achievement is incremented by one every game over.
 		GoogleGPGS.Instance().IncrementAchievement("ACHIEVEMENT_1_GAMES_PLAYED_ID", 1);

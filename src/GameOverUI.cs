@@ -143,7 +143,7 @@ public class GameOverUI : MonoBehaviour
                     
                         // Groups fade in one after another: with 4 groups, group i starts once
                         // lerpAlpha reaches i/4, so group 2 starts at 0.5.
-                        if(lerpAlpha >= i * (1f / (float)GameObjectLerpIn.Length) )
+                        if(lerpAlpha >= i * (1f / GameObjectLerpIn.Length) )
                         {
                             GameObjectLerpIn[i].canvasGroups[x].alpha = Mathf.Min(1, GameObjectLerpIn[i].canvasGroups[x].alpha + (Time.deltaTime * (speedShowMul + 1f)));
                         }

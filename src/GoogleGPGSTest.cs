@@ -149,7 +149,7 @@ public class GoogleGPGSTest : MonoBehaviour
                             if (participantId != null && !participantId.Equals(_selfParticipantId))
                             {
                                 GoogleGPGS.Instance().SendReliableMessage(room.roomId, participantId,
-                                    new[] {(byte) 1, (byte) 2, (byte) 3, (byte) 4, (byte) 5, (byte) 6, (byte) 7, (byte) 8});
+                                    new byte[] {1, 2, 3, 4, 5, 6, 7, 8});
                                 break;
                             }
                         }
@@ -186,7 +186,7 @@ public class GoogleGPGSTest : MonoBehaviour
                             if (participantId != null && !participantId.Equals(_selfParticipantId))
                             {
                                 GoogleGPGS.Instance().SendUnreliableMessage(room.roomId, participantId,
-                                    new[] {(byte) 1, (byte) 2, (byte) 3, (byte) 4, (byte) 5, (byte) 6, (byte) 7, (byte) 8});
+                                    new byte[] {1, 2, 3, 4, 5, 6, 7, 8});
                                 break;
                             }
                         }

@@ -9,21 +9,21 @@ public class TextureOverlap
     public static float FindOverlap(string name, float width)
     {
         //com04, com05, ind04, ind05, res04, and res05
-        float overalpMul = 1;
+        float overlapMul = 1;
         // Matches are by substring, so the first listed entry that matches wins.
         if (name.Contains("/com04"))
-            overalpMul = 1.0433735f;
+            overlapMul = 1.0433735f;
         else if (name.Contains("/com05"))
-            overalpMul = 1.2f;
+            overlapMul = 1.2f;
         else if (name.Contains("/ind04"))
-            overalpMul = 1.1180723f;
+            overlapMul = 1.1180723f;
         else if (name.Contains("/ind05"))
-            overalpMul = 1.166265f;
+            overlapMul = 1.166265f;
         else if (name.Contains("/res04"))
-            overalpMul = 1.0481927f;
+            overlapMul = 1.0481927f;
         else if (name.Contains("/res05"))
-            overalpMul = 1.3204819f;
-        return width * overalpMul;
+            overlapMul = 1.3204819f;
+        return width * overlapMul;
 
         
     }
