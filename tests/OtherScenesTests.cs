@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The gpgs and blur scenes, and the parts that a scene attaches.</summary>
-public class SceneJobsTests
+public class OtherScenesTests
 {
 	static string[] Labels() => GUI.Drawn.Where(d => d.button).Select(d => d.text.Replace('\n', ' ')).ToArray();
 

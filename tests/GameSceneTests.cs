@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The game scene's jobs, run through the scene and commands that the player uses.</summary>
-public class GameJobsTests
+/// <summary>The game scene, loaded and driven through the player's own commands.</summary>
+public class GameSceneTests
 {
 	static BoardSlot Slot(int c, int r) => Board.boardInfo.boardSlots[c, r];
 	static int[] Tiles() => Board.boardInfo.boardSlots.Cast<BoardSlot>().Select(s => s.tile == null ? -1 : s.tile.tileType).ToArray();
